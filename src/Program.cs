@@ -25,7 +25,7 @@ namespace gcccmp
                     {
                         Console.WriteLine("Compile Success!");
                         Console.WriteLine("Start: " + fileDirName + "\\" + buildFileName + ".exe");
-                        function_exec(fileDirName + "\\" + buildFileName, "");
+                        function_exec(fileDirName + "/" + buildFileName, "");
                     }
                     else
                     {
@@ -38,7 +38,7 @@ namespace gcccmp
                     {
                         Console.WriteLine("Compile Success!");
                         Console.WriteLine("Start: " + fileDirName + "\\" + buildFileName + ".exe");
-                        function_exec(fileDirName + "\\" + buildFileName, "");
+                        function_exec(fileDirName + "/" + buildFileName, "");
                     }
                     else
                     {
